@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class btRestart : MonoBehaviour 
+{
+    public void Restart()
+    {
+        SceneManager.LoadScene("gameplay");
+    }
+}
