@@ -47,6 +47,7 @@ public class Commands
             case "key":
                 Input.Feed(new Touch[0], (KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
                 Frames(1);
+                Input.Feed(new Touch[0]);
                 break;
             case "click":
                 Button button = Engine.Objects.Where(o => o.name == argument && o.activeInHierarchy).Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null && b.enabled);
