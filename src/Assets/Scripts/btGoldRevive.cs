@@ -22,6 +22,6 @@ public class btGoldRevive : MonoBehaviour
         Stats.manager.ChangeBalance(-CharDetails.reviveCost);
 
         Game.manager.SecondChance();
-        Stats.manager.revivedWithVideo = true;
+        Stats.manager.revivedWithCurrency = true;
     }
 }
