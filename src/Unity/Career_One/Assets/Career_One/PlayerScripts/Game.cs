@@ -144,6 +144,7 @@ public class Game : MonoBehaviour {
 				isPaused = true;
 				StartCoroutine(SecondChanceTimer());
 			} else {
+				isShowingSecondChance = false;
 				GameOver ();
 			}
 		} else if (!secondChance.activeSelf) {
