@@ -46,6 +46,7 @@ public class LifeTests
     {
         typeof(Level).GetField("lastCityModule", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
         foreach (string step in new[] { "up", "up", "left", "up", "up", "left", "up" }) play.Run("swipe " + step);
+        play.Run("wait 1");
         return Play.Hero + new Vector3(2, 0, 1);
     }
 
@@ -94,6 +95,11 @@ public class LifeTests
         Assert.Equal(button != null, game.secondChance.activeSelf);
         Assert.Equal(button == null, game.isOver);
         if (button != null) Assert.NotNull(Play.Find(button));
+        else
+        {
+            play.Run("key escape");
+            Assert.False(Game.manager.hasStarted);
+        }
     }
 
     [Theory]
@@ -135,6 +141,7 @@ public class LifeTests
     public void Job14_GameOverSavesTheRecordsShowsTheVerdictAndADeveloperFallsBackToSheriff()
     {
         Commands play = Play.Match(1, Gold(70, () => { PlayerPrefs.SetInt("chosenChar", 12); PlayerPrefs.SetInt("ltBandits", 4); SavedQuests(2, 4, 6); }));
+        PlayGamesPlatform.Instance.scores.Clear();
         stats.killedBandits = 2;
         stats.completedLevels = 30;
         stats.ChangeBalance(5);
@@ -189,5 +196,170 @@ public class LifeTests
         string name = CharDetails.name[character];
         Assert.StartsWith("The " + name + " killed <color=#FF4C4CFF>" + banditsText + "</color>", stats.statsNote.text);
         Assert.EndsWith("The " + name + " was " + verdict + "!", stats.statsNote.text);
+    }
+
+    [Fact]
+    public void Job15_QuestsShowTheirGoalsPayAtGameOverAndStayForTheNextMatch()
+    {
+        Commands play = Play.Match(1, () => SavedQuests(5, 0, 1));
+        Quests quests = Quests.manager;
+        Assert.Equal(new[] { "Clear 3 scenarios", "Kill 5 bandits", "Destroy 3 cactus" }, Array.ConvertAll(quests.questTitle, t => t.text));
+        stats.completedLevels = 3;
+        stats.killedBandits = 2;
+        DieForGood(play);
+        Assert.Equal(new[] { "3/3", "2/5", "0/3" }, Array.ConvertAll(quests.progressText, t => t.text));
+        Assert.Equal(new[] { 500, 200, 0 }, Array.ConvertAll(quests.progressBar, b => (int)b.sizeDelta.x));
+        Assert.True(quests.trace[0].activeSelf);
+        Assert.Equal(20, stats.totalBankBalance);
+
+        play.Run("click btRestart");
+        play.Run("click btStart");
+        quests = Quests.manager;
+        Assert.Equal("$20", stats.moneyCounter.text);
+        Assert.Equal(new[] { "Clear 3 scenarios", "Kill 5 bandits", "Destroy 3 cactus" }, Array.ConvertAll(quests.questTitle, t => t.text));
+        Assert.Equal("3/3", quests.progressText[0].text);
+        Assert.True(quests.trace[0].activeSelf);
+        Assert.Equal(0, Debug.exceptionCount);
+    }
+
+    [Theory]
+    [InlineData(1, 0, 1, 2, "Kill 5 bandits", "Destroy 3 cactus", "Die on a bear trap")]
+    [InlineData(2, 3, 4, 5, "Destroy 4 boxes", "Explode 2 barrels", "Clear 6 scenarios")]
+    [InlineData(3, 6, 0, 1, "Get kicked by a horse", "Kill 15 bandits", "Destroy 9 cactus")]
+    public void QuestGoalsGrowWithTheQuestLevel(int level, int first, int second, int third, params string[] titles)
+    {
+        Play.Match(1, () => { SavedQuests(first, second, third); PlayerPrefs.SetInt("ql", level); });
+        Assert.Equal(titles, Array.ConvertAll(Quests.manager.questTitle, t => t.text));
+    }
+
+    [Fact]
+    public void AQuestPaysOnceAndTheThirdDoneRaisesTheQuestLevelForNewQuests()
+    {
+        Commands play = Play.Match(1, () => { SavedQuests(5, 0, 1); PlayerPrefs.SetInt("sQc", 1); PlayerPrefs.SetInt("tQc", 1); });
+        stats.completedLevels = 3;
+        stats.killedBandits = 5;
+        DieForGood(play);
+        Assert.Equal(20, stats.totalBankBalance);
+        Assert.Equal(2, PlayerPrefs.GetInt("ql"));
+
+        play.Run("click btRestart");
+        Assert.Equal(2, Quests.manager.questLevel);
+        Assert.Equal(0, PlayerPrefs.GetInt("aQc"));
+        Assert.Equal(0, PlayerPrefs.GetInt("sQc"));
+        Assert.DoesNotContain(Quests.manager.trace, t => t.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("watch", "Kill 5 bandits")]
+    [InlineData("skip", "Die on a bear trap")]
+    public void AWatchedVideoGivesNewQuestsAndASkippedOneNothing(string viewer, string first)
+    {
+        Commands play = Play.Match(1, () => SavedQuests(2, 4, 6));
+        DieForGood(play);
+        play.Run("video " + viewer);
+        play.Run("click btSwitch");
+        play.Run("click btNewQuests");
+        play.Run("wait 1");
+        Assert.Equal(first, Quests.manager.questTitle[0].text);
+        Assert.Equal(viewer == "watch" ? 0 : 2, PlayerPrefs.GetInt("fQ"));
+    }
+
+    [Fact]
+    public void Job16_TheFirstBankGiftPays500AndShowsTheTimeToTheNext()
+    {
+        Commands play = Play.Match();
+        foreach (string step in new[] { "up", "up", "left", "left" }) play.Run("swipe " + step);
+        Assert.Equal("+ $500", MainUI.manager.giftRewardText.text);
+        Assert.Equal(500 * CharDetails.standardSaveMultiplier, PlayerPrefs.GetInt(CharDetails.bankBalance));
+        Assert.Equal(1, PlayerPrefs.GetInt("gl"));
+        Assert.Null(Level.manager.gift);
+        Assert.StartsWith("0:05:", Play.Find("giftTimer").GetComponent<TextMesh>().text);
+        Assert.Equal(0, Debug.exceptionCount);
+    }
+
+    [Fact]
+    public void ALaterGiftPays100To149()
+    {
+        Commands play = Play.Match(1, () =>
+        {
+            PlayerPrefs.SetInt("hfg", 100);
+            PlayerPrefs.SetInt("gl", 3);
+            PlayerPrefs.SetString("lts", DateTime.Now.AddHours(-7).ToBinary().ToString());
+        });
+        foreach (string step in new[] { "up", "up", "left", "left" }) play.Run("swipe " + step);
+        Assert.InRange(stats.totalBankBalance, 100, 149);
+        Assert.Equal("+ $" + stats.totalBankBalance, MainUI.manager.giftRewardText.text);
+        Assert.Equal(4, PlayerPrefs.GetInt("gl"));
+    }
+
+    [Theory]
+    [InlineData(1, "0:05:")]
+    [InlineData(2, "0:29:")]
+    [InlineData(3, "0:59:")]
+    [InlineData(4, "2:59:")]
+    [InlineData(5, "5:59:")]
+    public void TheNextGiftWaitsLongerByGiftLevel(int level, string timer)
+    {
+        Play.Match(1, () =>
+        {
+            PlayerPrefs.SetInt("hfg", 100);
+            PlayerPrefs.SetInt("gl", level);
+            PlayerPrefs.SetString("lts", DateTime.Now.ToBinary().ToString());
+        });
+        Assert.Null(Level.manager.gift);
+        Assert.StartsWith(timer, Play.Find("giftTimer").GetComponent<TextMesh>().text);
+    }
+
+    [Theory]
+    [InlineData("watch", true)]
+    [InlineData("skip", false)]
+    public void Job17_BumpingTheGoldChestOffersAVideoThatOpensItFor25To49(string viewer, bool opened)
+    {
+        Commands play = Play.Match(2);
+        ToCityWithChest(play);
+        Animator chest = Level.manager.goldChest.GetChild(0).GetComponent<Animator>();
+        foreach (string step in new[] { "right", "up", "right" }) play.Run("swipe " + step);
+        Assert.True(game.panelChest.activeSelf);
+        play.Run("video " + viewer);
+        play.Run("click btChestVideo");
+        play.Run("wait 1");
+        Assert.Equal(opened, chest.lastTrigger == "open");
+        if (opened) Assert.InRange(stats.totalBankBalance, 25, 49);
+        else Assert.Equal(0, stats.totalBankBalance);
+        Assert.Equal(0, Debug.exceptionCount);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheGoldChestStandsOnlyWhenAVideoIsAvailableAndItsWindowCloses(bool video)
+    {
+        Commands play = Play.Match(2);
+        if (!video) NoVideo();
+        Vector3 spot = ToCityWithChest(play);
+        Assert.Equal(video, Level.manager.goldChest != null);
+        foreach (string step in new[] { "right", "up", "right" }) play.Run("swipe " + step);
+        Assert.Equal(video, game.panelChest.activeSelf);
+        Assert.Equal(video ? spot - Vector3.right : spot, Play.Hero);
+        if (!video) return;
+        play.Run("click btCloseChest");
+        Assert.False(game.panelChest.activeSelf);
+        Assert.False(game.isPaused);
+    }
+
+    [Theory]
+    [InlineData("watch", 60)]
+    [InlineData("skip", 30)]
+    public void Job18_AVideoAtGameOverDoublesTheMatchGoldAndASkippedOneNothing(string viewer, int gold)
+    {
+        Commands play = Play.Match(1, () => SavedQuests(2, 4, 6));
+        stats.ChangeBalance(30);
+        DieForGood(play);
+        play.Run("video " + viewer);
+        play.Run("click btDoubleGold");
+        play.Run("wait 3");
+        Assert.Equal(gold, stats.totalBankBalance);
+        Assert.Equal(gold * CharDetails.standardSaveMultiplier, PlayerPrefs.GetInt(CharDetails.bankBalance));
+        Assert.Equal(0, Debug.exceptionCount);
     }
 }
