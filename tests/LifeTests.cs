@@ -41,7 +41,8 @@ public class LifeTests
         play.Run("wait 7");
     }
 
-    // From Downtown to the city module with the gold chest; gives the chest's spot (two right, one up).
+    // From Downtown to city01, the city module with the gold chest (Level keeps the last city module in a static
+    // field, never city01 first); gives the chest's spot, two tiles right and one up from the hero's.
     static Vector3 ToCityWithChest(Commands play)
     {
         typeof(Level).GetField("lastCityModule", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
