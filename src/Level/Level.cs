@@ -306,7 +306,7 @@ public class Level : MonoBehaviour
         }
 
 
-        if (!hadTrouble && levelCount > 2 && karma < 5 && lastModuleTheme != 99)
+        if (!hadTrouble && levelCount > 2 && karma < 5 && lastModuleTheme < 4)
         {
             int temp = Random.Range(0, 3);
             if (temp == 0)
