@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Heyzap;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -24,6 +25,8 @@ public static class Play
         HZIncentivizedAd.viewerSkips = false;
         UnityPurchasing.storePays = false;
         Debug.exceptionCount = 0;
+        // Level's static module memory starts as on a launch, whatever ran before.
+        foreach (FieldInfo f in typeof(Level).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) f.SetValue(null, 0);
         Engine.LoadScene(GameplayScene.Build);
         var commands = new Commands(TextWriter.Null);
         commands.Frames(15);

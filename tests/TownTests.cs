@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,10 +7,9 @@ using Xunit;
 public class TownTests
 {
     // A match walked from Downtown through its left exit into the named module (as a city, the
-    // exits' theme unless set says otherwise); Level's static module memory starts as on a launch.
+    // exits' theme unless set says otherwise).
     static Commands Enter(string module, int seed = 1, Action<Level> set = null)
     {
-        foreach (FieldInfo f in typeof(Level).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) f.SetValue(null, 0);
         Commands play = Play.Match(seed);
         Level level = Level.manager;
         Transform prefab = new[] { level.cityModules, level.saloonModules, level.mineModules, level.desertModules }.SelectMany(m => m).First(m => m.name == module);
