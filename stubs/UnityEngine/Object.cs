@@ -151,7 +151,7 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTf;
         internal List<Transform> children = new List<Transform>();
@@ -204,8 +204,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         internal void TakeOver(Transform old)
         {
