@@ -370,14 +370,7 @@ public static class GameplayScene
                     if (c == 'E')
                     {
                         tile.lastTile = true;
-                        LastTile lastTile = tile.gameObject.AddComponent<LastTile>();
-                        string flags = exits[exit++ % exits.Length];
-                        lastTile.newCity = flags.Contains("city");
-                        lastTile.newSaloon = flags.Contains("saloon");
-                        lastTile.newMine = flags.Contains("mine");
-                        lastTile.newDesert = flags.Contains("desert");
-                        lastTile.newBank = flags.Contains("bank");
-                        lastTile.newCharacterLevel = flags.Contains("character");
+                        Exit(tile.gameObject, exits[exit++ % exits.Length]);
                     }
                 }
                 if (char.IsDigit(c))
@@ -396,6 +389,19 @@ public static class GameplayScene
             else chain[i].lastArrow = chain[i].openLevelGates = true;
         }
         return module;
+    }
+
+    // An exit whose flags choose the next module's theme.
+    public static LastTile Exit(GameObject tile, string flags)
+    {
+        LastTile lastTile = tile.AddComponent<LastTile>();
+        lastTile.newCity = flags.Contains("city");
+        lastTile.newSaloon = flags.Contains("saloon");
+        lastTile.newMine = flags.Contains("mine");
+        lastTile.newDesert = flags.Contains("desert");
+        lastTile.newBank = flags.Contains("bank");
+        lastTile.newCharacterLevel = flags.Contains("character");
+        return lastTile;
     }
 
     static TileStatus Tile(Transform module, int x, int z)

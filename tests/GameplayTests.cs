@@ -228,12 +228,7 @@ public class GameplayTests
     public void Rule_TheNextThemeFromTheExitsFlagsTheBankAndTheHub(string flags, int seed, int theme, int colour)
     {
         Commands play = Play.Match();
-        L.newCity = flags.Contains("city");
-        L.newSaloon = flags.Contains("saloon");
-        L.newMine = flags.Contains("mine");
-        L.newDesert = flags.Contains("desert");
-        L.newBank = flags.Contains("bank");
-        L.newCharacterLevel = flags.Contains("character");
+        GameplayScene.Exit(new GameObject("exit"), flags).SetNewTheme();
         if (flags.Contains("hub")) L.levelCount = -1;
         L.newModulePosition = new Vector3(0, 0, 20);
         Random.InitState(seed);
