@@ -61,8 +61,10 @@ public class GameplayTests
         Run(play, "tap", "wait 1", "tap", "wait 1");
         Assert.Equal(0, L.enemyCount);
         Assert.True(Open(Play.Find("tutorial03").transform));
+        Assert.Equal(0, Stats.manager.completedLevels); // the tutorial is no level
         Run(play, "swipe up", "swipe up", "swipe up", "swipe up", "swipe up", "wait 1");
         Assert.Equal(1, L.levelCount);
+        Assert.Equal(1, Stats.manager.completedLevels);
         Assert.True(HasText("Level 1"));
         Assert.Equal(0, Debug.exceptionCount);
     }
@@ -157,6 +159,18 @@ public class GameplayTests
         Assert.True(police.GetComponent<Enemy>().lifeCount > 0);
         Assert.True(Open(downtown));
         Assert.Equal(0, Debug.exceptionCount);
+    }
+
+    [Fact]
+    public void Job6_AShotPolicemanNeitherCountsNorOpensTheGate()
+    {
+        Commands play = Play.Match(7);
+        Transform police = Spawn(play, 0, 2, "police");
+        Spawn(play, 2, 4, "meeleeEnemy");
+        Run(play, "tap", "wait 1");
+        Assert.Equal(0, police.GetComponent<Enemy>().lifeCount);
+        Assert.Equal(1, L.enemyCount);
+        Assert.False(Open(Play.Find("Downtown").transform));
     }
 
     [Fact]

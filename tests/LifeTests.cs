@@ -33,11 +33,12 @@ public class LifeTests
     }
 
     // The hero loses his lives; when a second chance comes, Escape turns it down; then the game over screen.
-    static void DieForGood(Commands play)
+    static void DieForGood(Commands play, params string[] meanwhile)
     {
         Player.controller.TakeDamage(Player.controller.lifeCount);
         play.Run("wait 1.5");
         if (game.secondChance.activeSelf) play.Run("key escape");
+        foreach (string command in meanwhile) play.Run(command);
         play.Run("wait 7");
     }
 
@@ -239,9 +240,12 @@ public class LifeTests
         Commands play = Play.Match(1, () => { SavedQuests(5, 0, 1); PlayerPrefs.SetInt("sQc", 1); PlayerPrefs.SetInt("tQc", 1); });
         stats.completedLevels = 3;
         stats.killedBandits = 5;
-        DieForGood(play);
+        NoVideo();
+        string log = MenuTests.Log(() => DieForGood(play, "key d", "key a", "key d", "key a")); // papers switched while the bar fills
         Assert.Equal(20, stats.totalBankBalance);
         Assert.Equal(2, PlayerPrefs.GetInt("ql"));
+        Assert.Single(log.Split('\n'), l => l.Contains("ALL QUESTS COMPLETED!"));
+        Assert.Single(log.Split('\n'), l => l.Contains("Showing Game Over"));
 
         play.Run("click btRestart");
         Assert.Equal(2, Quests.manager.questLevel);

@@ -10,7 +10,7 @@ using Xunit;
 public class MenuTests
 {
     // What the game logs while the action runs.
-    static string Log(Action action)
+    internal static string Log(Action action)
     {
         TextWriter saved = Console.Out;
         var log = new StringWriter();
@@ -111,12 +111,15 @@ public class MenuTests
     [Fact]
     public void Job20_ExtraMoneyTheLinkAndResetThenEscapeClosesSettingsElseQuits()
     {
-        Commands play = Play.Start(prefs: () => PlayerPrefs.SetInt("tutorial", 1));
+        Commands play = Play.Start(prefs: () => { PlayerPrefs.SetInt("tutorial", 1); PlayerPrefs.SetInt("ltBandits", 7); });
         Run(play, "click btSettings", "click btMoney", "click btMoney");
         Assert.Equal(100 * CharDetails.standardSaveMultiplier, PlayerPrefs.GetInt(CharDetails.bankBalance));
+        Assert.Equal(100, Stats.manager.totalBankBalance); // what the next save writes
         Assert.Contains("Opening URL: http://www.example.com/western", Log(() => play.Run("click btLink")));
 
         play.Run("click btReset");
+        Stats.manager.SaveStats();
+        Assert.Equal(0, PlayerPrefs.GetInt("ltBandits"));
         Assert.Equal(0, PlayerPrefs.GetInt(CharDetails.bankBalance));
         Assert.Equal(0, PlayerPrefs.GetInt("tutorial"));
         Assert.Equal(0, PlayerPrefs.GetInt("ql"));
@@ -279,6 +282,17 @@ public class MenuTests
 
         string log = Log(() => Run(play, "click btShop", "click btRestore"));
         Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", log);
+        Assert.Equal(0, Debug.exceptionCount);
+    }
+
+    [Fact]
+    public void Job23_APaidPurchaseFromATriggerPlaysTheTriggersCharacter()
+    {
+        Commands play = Play.Match();
+        UnityPurchasing.storePays = true;
+        Run(play, "swipe right", "swipe up", "swipe up", "swipe up", "swipe up");
+        Assert.Equal(1, PlayerPrefs.GetInt("char06"));
+        Assert.Equal(5, Player.controller.chosenChar);
         Assert.Equal(0, Debug.exceptionCount);
     }
 

@@ -20,6 +20,7 @@ public class PurchaseTrigger : MonoBehaviour {
 
 	public void PurchaseThis () {
 		if (character) {
+			SelectCharacter.currentSelectedCharacter = characterNumber;
 			IAPmanager.instance.Purchase(IAPmanager.characters[characterNumber]);
 		} else if (characterPack) {
 			IAPmanager.instance.Purchase(IAPmanager.characterPacks[characterPackNumber]);

@@ -292,17 +292,20 @@ public class Quests : MonoBehaviour
         }
 
         if (Game.manager.isOver && !alreadyShowedGameOver)
+        {
+            alreadyShowedGameOver = true;
             Invoke("DelayedGameOver", 2.5f);
+        }
     }
 
     void DelayedGameOver()
     {
         Game.manager.ShowGameOver();
-        alreadyShowedGameOver = true;
     }
 
     IEnumerator QuestReward(int questNumber)
     {
+        questRewarded[questNumber] = true;
         progressBarScale[questNumber] = 0;
 
         while (progressBarScale[questNumber] < fullBarScale.x)
@@ -314,8 +317,6 @@ public class Quests : MonoBehaviour
         }
 
         Stats.manager.ChangeBalance(questReward[questNumber]);
-
-        questRewarded[questNumber] = true;
         
         if (questNumber == 0)
             PlayerPrefs.SetInt("fQc", 1);

@@ -162,6 +162,7 @@ public class MainUI : MonoBehaviour
 	}
 	public void Reset(){
 		PlayerPrefs.DeleteAll();
+		Stats.manager.CheckStats();
 		
 		Debug.Log("<color=red><b>WIPED SAVE DATA!</b></color>");
 		
@@ -170,6 +171,7 @@ public class MainUI : MonoBehaviour
 	public void Money(){
 		int cachedMoney = PlayerPrefs.GetInt(CharDetails.bankBalance)/CharDetails.standardSaveMultiplier;
 		PlayerPrefs.SetInt(CharDetails.bankBalance, (cachedMoney+50)*CharDetails.standardSaveMultiplier);
+		Stats.manager.CheckStats();
 		
 		Debug.Log("<color=red><b>EXTRA MONEY!</b></color>");
 		

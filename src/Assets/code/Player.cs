@@ -388,7 +388,7 @@ public class Player : MonoBehaviour
                                 if (level.troubleTime)
                                     level.StartTrouble();
 
-                                Stats.manager.completedLevels += 1;
+                                if (level.levelCount > 0) Stats.manager.completedLevels += 1;
                             }
                         }
                     }

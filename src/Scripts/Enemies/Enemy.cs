@@ -841,7 +841,7 @@ public class Enemy : MonoBehaviour
         ObjectPool.manager.availableObjects.Remove(transform);
         level.targetList.Remove(transform);
         level.freeTiles.Add(currentEnemyTile);
-        level.enemyCount--;
+        if (!police) level.enemyCount--;
 
         level.DropLoot(currentEnemyTile, lootType, 3);
         level.DropBlood(currentEnemyTile, 1);
