@@ -50,7 +50,7 @@ public class Commands
                 Input.Feed(new Touch[0]);
                 break;
             case "click":
-                Button button = Engine.Objects.Where(o => o.name == argument && o.activeInHierarchy).Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null && b.enabled);
+                Button button = Engine.Objects.Where(o => o.name == argument && Shown(o)).Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null && b.enabled);
                 if (button == null) output.WriteLine("No active button named " + argument);
                 else Engine.Guard(button.onClick.Invoke);
                 break;
@@ -104,11 +104,19 @@ public class Commands
         }
     }
 
+    // Active and on the screen: the settings panel stays active and slides in and out by its Animation.
+    static bool Shown(GameObject o)
+    {
+        for (Transform t = o.transform; t != null && MainUI.manager != null; t = t.parent)
+            if (t.gameObject == MainUI.manager.panelSettings) return o.activeInHierarchy && t.GetComponent<Animation>().lastPlayed == "PanelRightCenter";
+        return o.activeInHierarchy;
+    }
+
     // Each active text and button, as the screen shows them.
     void Screen()
     {
         if (Player.controller != null) output.WriteLine("hero on " + Player.controller.currentPlayerTile);
-        foreach (GameObject o in Engine.Objects.Where(o => o.activeInHierarchy))
+        foreach (GameObject o in Engine.Objects.Where(Shown))
         {
             Text text = o.GetComponent<Text>();
             TextMesh mesh = o.GetComponent<TextMesh>();

@@ -152,7 +152,8 @@ public static class GameplayScene
             GameObject button = Button("char" + n, shop.transform, () => SelectCharacter.manager.SelectThis(n), CharDetails.name[n]);
             selectCharacter.characterChecks[n] = Make("check" + n, button.transform, active: false);
         }
-        purchaseChar.boxMoney = Make("boxMoney", shop.transform).transform;
+        purchaseChar.boxMoney = Make("boxMoney", shop.transform, active: false).transform;
+        Label("priceText", purchaseChar.boxMoney, "");
         Button("btBuy", shop.transform, () => purchaseChar.Purchase());
         Button("btBuyMoney", shop.transform, () => IAPmanager.instance.PurchaseCharacter());
         Button("btRestore", shop.transform, () => IAPmanager.instance.RestorePurchases());

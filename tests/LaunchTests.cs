@@ -11,13 +11,25 @@ public class LaunchTests
     [InlineData("de_DE.UTF-8", "TAP TO START")]
     public void Job25_TheMenuSpeaksTheMachinesLanguageElseEnglish(string lang, string tapText)
     {
+        InLanguage(lang, () => Play.Start());
+        Assert.Equal(tapText, Level.manager.tapText.text);
+    }
+
+    [Theory]
+    [InlineData(0, "OCULTAR\nSOMBRAS")]
+    [InlineData(1, "MOSTRAR\nSOMBRAS")]
+    public void Job25_TheShadowsLabelSpeaksItWithShadowsOnAndOff(int off, string label)
+    {
+        InLanguage("es_ES.UTF-8", () => Play.Start(prefs: () => PlayerPrefs.SetInt("QualitySettings", off)));
+        Assert.Equal(label, MainUI.manager.shadowsText.text);
+        Assert.Equal(0, Debug.exceptionCount);
+    }
+
+    static void InLanguage(string lang, Action start)
+    {
         string saved = Environment.GetEnvironmentVariable("LANG");
         Environment.SetEnvironmentVariable("LANG", lang);
-        try
-        {
-            Play.Start();
-            Assert.Equal(tapText, Level.manager.tapText.text);
-        }
+        try { start(); }
         finally { Environment.SetEnvironmentVariable("LANG", saved); }
     }
 

@@ -100,7 +100,7 @@ public class MenuTests
         Assert.Equal(0, AudioListener.volume);
         Assert.Equal(LanguageDictionary.stringList["ENABLE\nAUDIO"], Play.Find("btSound").GetComponent<stSound>().audioText.text);
 
-        Run(play, "click btShadows", "click btSound");
+        Run(play, "click btSettings", "click btShadows", "click btSound");
         Assert.Equal(QualityLevel.Fast, QualitySettings.currentLevel);
         Assert.Equal(1, AudioListener.volume);
         Assert.Equal(0, PlayerPrefs.GetInt("QualitySettings"));
@@ -148,6 +148,7 @@ public class MenuTests
         Assert.Equal(1, PlayGamesPlatform.Instance.scores[Leaderboard.general]);
         Assert.Equal(1, PlayGamesPlatform.Instance.scores[CharDetails.leaderboard[0]]);
 
+        Run(play, "key escape", "click btSettings");
         Assert.Contains("Achievements: YOUR_ACHIEVEMENT_ID 100%", Log(() => play.Run("click btAchievements")));
         Assert.Contains("Leaderboards: YOUR_GENERAL_LEADERBOARD_ID 1, YOUR_SHERIFF_LEADERBOARD_ID 1", Log(() => play.Run("click btLeaderboards")));
         foreach (string button in new[] { "btAchievements", "btLeaderboards" })
@@ -232,20 +233,26 @@ public class MenuTests
         Assert.Equal(3, SelectCharacter.currentSelectedCharacter);
         Assert.Equal("char04", IAPmanager.characterToPurchase);
         Assert.Same(sheriff, Player.controller);
+        Assert.Equal("350 GOLD\n$1.99", Play.Find("priceText").GetComponent<Text>().text);
 
         play.Run("click btBuy");
         Assert.Same(sheriff, Player.controller);
         Assert.Equal(0, PlayerPrefs.GetInt("char04"));
         Assert.Equal(349 * CharDetails.standardSaveMultiplier, PlayerPrefs.GetInt(CharDetails.bankBalance));
 
-        Run(play, "click btMoney", "click btBuy");
+        Run(play, "click btSettings", "click btMoney", "click btBuy");
         Assert.Equal(49 * CharDetails.standardSaveMultiplier, PlayerPrefs.GetInt(CharDetails.bankBalance));
         Assert.Equal(1, PlayerPrefs.GetInt("char04"));
         Assert.Equal(3, Player.controller.chosenChar);
         Assert.True(SelectCharacter.manager.characterChecks[3].activeSelf);
         Assert.False(SelectCharacter.manager.characterChecks[4].activeSelf);
 
-        Run(play, "click btShop", "click char0");
+        Run(play, "click btShop", "click char5");
+        GameObject box = Play.Find("boxMoney");
+        Assert.Equal("450 GOLD\n$1.99", Play.Find("priceText").GetComponent<Text>().text);
+        SelectCharacter.manager.SelectThis(0); // what char0 calls: owned, played at once
+        Assert.False(box.activeSelf);
+        play.Frames(1);
         Assert.Equal(0, Player.controller.chosenChar);
         Assert.Equal(0, Debug.exceptionCount);
     }
@@ -302,7 +309,7 @@ public class MenuTests
     public void Job24_ADeveloperFromTheCreditsIsPlayedThenSheriffAfterGameOver(string button, int n, string achievement)
     {
         Commands play = Play.Start(prefs: () => PlayerPrefs.SetInt("tutorial", 1));
-        play.Run("click " + button);
+        Run(play, "click btSettings", "click " + button);
         Assert.Equal(n, Player.controller.chosenChar);
         Assert.Equal(6, Player.controller.weaponRange);
         Assert.Equal(100, PlayGamesPlatform.Instance.achievements[achievement]);
@@ -345,7 +352,7 @@ public class MenuTests
         Assert.Equal(95, camera.fieldOfView);
         Assert.False(camera.GetComponent<CameraController>().enabled);
 
-        string log = Log(() => Run(play, "click btRecord", "click btPauseRecording", "click btStopRecording"));
+        string log = Log(() => Run(play, "click btSettings", "click btRecord", "click btPauseRecording", "click btStopRecording"));
         Assert.Contains("Recording gameplay for Everyplay", log);
         Assert.Contains("Pause Everyplay's gameplay recording", log);
         Assert.Contains("Stop Everyplay's gameplay recording", log);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public class SelectCharacter : MonoBehaviour
 {
@@ -31,6 +32,11 @@ public class SelectCharacter : MonoBehaviour
         IAPmanager.characterToPurchase = IAPmanager.characters[n];
 
         Debug.Log("<color=cyan>Selected character: " + CharDetails.name[n] + "</color>", gameObject);
+
+        //O preço em ouro e na loja, só para quem ainda não o tem
+        Transform boxMoney = GetComponent<PurchaseChar>().boxMoney;
+        boxMoney.gameObject.SetActive(!isOwned(n));
+        boxMoney.GetChild(0).GetComponent<Text>().text = CharDetails.price[n] + " " + LanguageDictionary.stringList["GOLD"] + "\n" + IAPmanager.instance.characterPrice(n);
 
         //Se já é dele, jogar com ele
         if (isOwned(n))

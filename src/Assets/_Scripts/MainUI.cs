@@ -31,6 +31,7 @@ public class MainUI : MonoBehaviour
 		if(PlayerPrefs.GetInt("QualitySettings") == 1){
 			SwitchQuality();
 		}
+		else shadowsText.text = LanguageDictionary.stringList["DISABLE\nSHADOWS"];
 	}
 	// Use this for initialization
 	void Start ()
