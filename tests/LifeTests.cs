@@ -161,15 +161,17 @@ public class LifeTests
     }
 
     [Theory]
-    [InlineData(5, 3, 5, "BUT HAD BEEN TO")]
-    [InlineData(5, 6, 6, "BUT BROKE A RECORD!")]
-    public void TheBestLevelIsSavedOnlyWhenBeatenAndLifetimeCountsAddUp(int best, int levels, int saved, string title)
+    [InlineData(5, 3, 5, "BUT HAD BEEN TO", 0, 0)]
+    [InlineData(5, 6, 6, "BUT BROKE A RECORD!", 0, 6)]
+    [InlineData(5, 6, 6, "BUT BROKE A RECORD!", 9, 9)] // another character's overall best stays
+    public void TheBestLevelIsSavedOnlyWhenBeatenAndLifetimeCountsAddUp(int best, int levels, int saved, string title, int overall, int overallSaved)
     {
         string[] lifetime = { "ltCactus", "ltBarrels", "ltBoxes", "ltBandits", "ltTraps", "ltBosses" };
         Commands play = Play.Match(1, () =>
         {
             foreach (string key in lifetime) PlayerPrefs.SetInt(key, 10);
             PlayerPrefs.SetInt(CharDetails.bestLevel[0], best * CharDetails.saveMultipliers[0]);
+            PlayerPrefs.SetInt(CharDetails.overallBestLevel, overall * CharDetails.standardSaveMultiplier);
         });
         stats.destroyedCactus = stats.explodedBarrels = stats.destroyedBoxes = stats.killedBandits = stats.traps = stats.killedBosses = 1;
         stats.completedLevels = levels;
@@ -177,7 +179,7 @@ public class LifeTests
         foreach (string key in lifetime) Assert.Equal(11, PlayerPrefs.GetInt(key));
         Assert.Equal(levels, PlayerPrefs.GetInt("ltLevels"));
         Assert.Equal(saved * CharDetails.saveMultipliers[0], PlayerPrefs.GetInt(CharDetails.bestLevel[0]));
-        Assert.Equal(levels == saved ? saved * CharDetails.standardSaveMultiplier : 0, PlayerPrefs.GetInt(CharDetails.overallBestLevel));
+        Assert.Equal(overallSaved * CharDetails.standardSaveMultiplier, PlayerPrefs.GetInt(CharDetails.overallBestLevel));
         Assert.Equal(title, stats.bestLevelTitle.text);
     }
 

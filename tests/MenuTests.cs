@@ -192,6 +192,10 @@ public class MenuTests
         Assert.Equal("ShowQuests", Papers.lastPlayed);
         play.Run("swipe left");
         Assert.Equal("ShowStats", Papers.lastPlayed);
+        play.Run("click btSwitch");
+        Assert.Equal("ShowQuests", Papers.lastPlayed);
+        play.Run("tap"); // no swipe: the last one's direction is not taken again
+        Assert.Equal("ShowQuests", Papers.lastPlayed);
 
         Game over = Game.manager;
         play.Run("key escape");

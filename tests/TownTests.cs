@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -96,7 +97,8 @@ public class TownTests
     [InlineData("city01", "bearTrap", "up left", 0, "100", "close")]
     [InlineData("city01", "kickTile", "up up left left", 2, "010", "kick")]
     [InlineData("mine01", "biteTile", "right right up", 2, "001", "attack")]
-    public void Job8_TrapsCatchTheHeroAndEnemies(string module, string trap, string path, int lives, string counts, string trigger)
+    [InlineData("city01", "kickTile", "up up left left", 2, "010", "kick", true)] // the enemy is shot dead before the kick
+    public void Job8_TrapsCatchTheHeroAndEnemies(string module, string trap, string path, int lives, string counts, string trigger, bool shotFirst = false)
     {
         Commands play = Enter(module);
         KillEnemies();
@@ -122,10 +124,14 @@ public class TownTests
             play.Frames(1);
             enemy = Enemies().FirstOrDefault(e => e.transform.position != e.currentEnemyTile);
         }
+        int enemies = Level.manager.enemyCount;
         t.position = enemy.currentEnemyTile;
         enemy.shouldMove = false;
+        while (shotFirst && enemy.transform.position != enemy.currentEnemyTile) play.Frames(1);
+        if (shotFirst) enemy.TakeDamage(9);
         play.Run("wait 1.5");
         Assert.Equal(0, enemy.lifeCount);
+        Assert.Equal(enemies - 1, Level.manager.enemyCount);
         Assert.Equal(trigger, struck());
         Assert.Equal(0, Debug.exceptionCount);
     }
@@ -152,9 +158,14 @@ public class TownTests
     [InlineData("desert02", "left left", "aim up", "up up up up", 4)]
     [InlineData("saloon02", "", "tap", "right up up up left up", 4)]
     [InlineData("saloon02", "", "tap", "right up up up left up", 3)]
-    public void Job10_KarmaRisesByShotsAndAtFiveLeadsToTheKarmaLevel(string module, string path, string shot, string exit, int karma)
+    [InlineData("city01", "", "aim right", "right up up up up up up left", 4, false)] // a demo character with no timed animation
+    public void Job10_KarmaRisesByShotsAndAtFiveLeadsToTheKarmaLevel(string module, string path, string shot, string exit, int karma, bool timed = true)
     {
-        Commands play = Enter(module, 3, l => l.karma = karma);
+        Commands play = Enter(module, 3, l =>
+        {
+            l.karma = karma;
+            foreach (DemoChar d in Engine.Objects.Select(o => o.GetComponent<DemoChar>()).Where(d => d != null)) d.timedAnimation = timed;
+        });
         KillEnemies();
         play.Run("wait 1");
         Go(play, path);
@@ -227,6 +238,7 @@ public class TownTests
         Assert.Equal(flies, Playing("eagle"));
         Assert.Equal(flies, eagle.position.x < 6);
         if (flies) Assert.Equal(Play.Hero.z + 3, eagle.position.z);
+        Assert.Equal(level == 1 ? 4 : 1, typeof(Level).GetField("nextEagleFlight", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Level.manager));
         Assert.Equal(0, Debug.exceptionCount);
     }
 }

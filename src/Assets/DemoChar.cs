@@ -14,8 +14,8 @@ public class DemoChar : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Level.manager.demoCharactersList.Add (transform);
+		anim = transform.GetChild (0).GetComponent<Animator> ();
 		if (timedAnimation == true) {
-			anim = transform.GetChild (0).GetComponent<Animator> ();
 			InvokeRepeating ("Idle",animationInterval,animationInterval);
 		}
 	}

@@ -666,9 +666,9 @@ public class Level : MonoBehaviour
             troubleTime = false;
         }
 
-        if (levelCount == nextEagleFlight && isEagleAvailable)
+        if (levelCount == nextEagleFlight)
         {
-            StartCoroutine(Eagle.controller.Fly());
+            if (isEagleAvailable) StartCoroutine(Eagle.controller.Fly());
             nextEagleFlight += 3;
         }
 

@@ -164,7 +164,8 @@ public class Stats : MonoBehaviour
         if (completedLevels > bestLevel)
         {
             PlayerPrefs.SetInt(CharDetails.bestLevel[Player.controller.chosenChar], completedLevels * individualSaveMultiplier);
-            PlayerPrefs.SetInt(CharDetails.overallBestLevel, completedLevels * CharDetails.standardSaveMultiplier);
+            if (completedLevels > PlayerPrefs.GetInt(CharDetails.overallBestLevel) / CharDetails.standardSaveMultiplier)
+                PlayerPrefs.SetInt(CharDetails.overallBestLevel, completedLevels * CharDetails.standardSaveMultiplier);
             bestLevel = completedLevels;
 
             newLevelRecord = true;

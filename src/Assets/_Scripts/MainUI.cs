@@ -94,6 +94,8 @@ public class MainUI : MonoBehaviour
 					else if (direction.x > 0) {
 						ShowQuests();
 					}
+					directionChosen = false;
+					direction = Vector2.zero;
 				}
 			}
 		}
@@ -256,6 +258,7 @@ public class MainUI : MonoBehaviour
 			panelStats.SetActive(true);
 			Game.manager.bgMenus.SetActive(true);
 			Stats.manager.ShowStats();
+			showingQuests = false;
 			papers.GetComponent<Animation>().Play("ShowStats");
 			Audio.manager.Play("pageTurn");
 			Debug.Log("<color=cyan>Showing Stats</color>", gameObject);

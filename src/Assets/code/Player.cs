@@ -813,7 +813,8 @@ public class Player : MonoBehaviour
                 level.freeTiles.Add (target.position);
                 Audio.manager.Play ("box");
                 level.DropLoot (target.position, Random.Range (0, 2), 3);
-                Stats.manager.destroyedBoxes += 1;
+                if (attackerIsPlayer)
+                    Stats.manager.destroyedBoxes += 1;
                 break;
             case 19: // Piano
                 target.GetComponent <Piano>().Fall ();

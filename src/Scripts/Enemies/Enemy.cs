@@ -131,6 +131,7 @@ public class Enemy : MonoBehaviour
                 ricochetSound = "ricochetBladeMelee";
                 break;
             case 4:
+            case 6:
                 sharpMoveOdds = 4;
                 movementInterval = Random.Range(0.65f, 0.8f);
 
@@ -355,7 +356,7 @@ public class Enemy : MonoBehaviour
             _direction = smartDirection();
         }
 
-        if (direction == 1)
+        if (_direction == 1)
         {
             positionToMove = moveRight;
             if (currentEnemyTile.x < player.currentPlayerTile.x)
@@ -363,7 +364,7 @@ public class Enemy : MonoBehaviour
                 positionToMove = moveLeft;
             }
         }
-        if (direction == 2)
+        if (_direction == 2)
         {
             positionToMove = moveLeft;
             if (currentEnemyTile.x > player.currentPlayerTile.x)
@@ -371,7 +372,7 @@ public class Enemy : MonoBehaviour
                 positionToMove = moveRight;
             }
         }
-        if (direction == 3)
+        if (_direction == 3)
         {
             positionToMove = moveFront;
             if (currentEnemyTile.z < player.currentPlayerTile.z)
@@ -379,7 +380,7 @@ public class Enemy : MonoBehaviour
                 positionToMove = moveBack;
             }
         }
-        if (direction == 4)
+        if (_direction == 4)
         {
             positionToMove = moveBack;
             if (currentEnemyTile.z > player.currentPlayerTile.z)
@@ -603,7 +604,7 @@ public class Enemy : MonoBehaviour
                     yield return new WaitForSeconds(0.5f);
                     Transform horse = trap.parent;
                     horse.GetChild(0).GetComponent<Animator>().SetTrigger("kick");
-                    if (trap.position == currentEnemyTile)
+                    if (trap.position == currentEnemyTile && lifeCount > 0)
                     {
                         TakeDamage(2);
                         Audio.manager.Play("kick");

@@ -82,7 +82,7 @@ public class Gift : MonoBehaviour {
 	}
 
 	bool isGiftAvailable () {
-		if (timePassed ().TotalHours >= giftHoursInterval) {
+		if (timePassed () >= (giftLevel == 1 || giftLevel == 2 ? TimeSpan.FromMinutes (giftMinutesInterval) : TimeSpan.FromHours (giftHoursInterval))) {
 			Stats.manager.bankGiftAvailable = true;
 			return true;
 		} else {
