@@ -154,11 +154,11 @@ public class TownTests
     // at five WANTED! shows and the next level is a karma level.
     [Theory]
     [InlineData("city01", "up up left up", "aim left", "up up up left", 4)]
-    [InlineData("city01", "", "aim right", "right up up up up up up left", 4)]
+    [InlineData("city01", "", "aim right", "right up up up up up up up up up up up left", 4)]
     [InlineData("desert02", "left left", "aim up", "up up up up", 4)]
     [InlineData("saloon02", "", "tap", "right up up up left up", 4)]
     [InlineData("saloon02", "", "tap", "right up up up left up", 3)]
-    [InlineData("city01", "", "aim right", "right up up up up up up left", 4, false)] // a demo character with no timed animation
+    [InlineData("city01", "", "aim right", "right up up up up up up up up up up up left", 4, false)] // a demo character with no timed animation
     public void Job10_KarmaRisesByShotsAndAtFiveLeadsToTheKarmaLevel(string module, string path, string shot, string exit, int karma, bool timed = true)
     {
         Commands play = Enter(module, 3, l =>

@@ -174,6 +174,10 @@ public class Civilian : MonoBehaviour {
 		}
 		if (lifeCount > 0) {
 			if (calmForever == false) {
+				if (desperate == false) {
+					CancelInvoke ("NextMove");
+					InvokeRepeating ("NextMove", 0.25f, 0.25f);
+				}
 				desperate = true;
 				movementInterval = 0.25f;
 				if (Mathf.Abs (Player.controller.currentPlayerTile.z - currentCivilianTile.z) < 6) {
@@ -194,6 +198,8 @@ public class Civilian : MonoBehaviour {
 				desperate = false;
 				calmForever = true;
 				movementInterval = 1.25f;
+				CancelInvoke ("NextMove");
+				InvokeRepeating ("NextMove", movementInterval, movementInterval);
 				anim.SetTrigger ("walk");
 				canCry = true;
 			}

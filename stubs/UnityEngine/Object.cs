@@ -148,6 +148,8 @@ namespace UnityEngine
             Engine.AddInvoke(this, methodName, time, repeatRate);
         }
 
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+
         public static void print(object message) { Debug.Log(message); }
     }
 
